@@ -16,7 +16,7 @@ public class CreditsScript : MonoBehaviour
     void Update()
     {
         // Escape goes back only while no popup is open.
-        if (Input.GetKeyUp(KeyCode.Escape) && GameManager.PopupScript.State == PopupScript.PopupState.Closed)
+        if (Input.GetKeyUp(KeyCode.Escape) && GameManager.PopupScript.State == PopupScript.PopupState.Hide)
         {
             BackEvent();
         }

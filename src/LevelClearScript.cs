@@ -129,7 +129,7 @@ public class LevelClearScript : MonoBehaviour {
 		}
 
 		//handle back key
-		if (Input.GetKeyUp(KeyCode.Escape) && GameManager.PopupScript.State == PopupState.None) 
+		if (Input.GetKeyUp(KeyCode.Escape) && GameManager.PopupScript.State == PopupScript.PopupState.Hide) 
 		{
 			MenuEvent();
 		}

@@ -82,7 +82,7 @@ public class LevelStartScript : MonoBehaviour {
 		}
 
 		//handle back key
-		if (Input.GetKeyUp(KeyCode.Escape) && GameManager.PopupScript.State == PopupState.None) 
+		if (Input.GetKeyUp(KeyCode.Escape) && GameManager.PopupScript.State == PopupScript.PopupState.Hide) 
 		{
 			MenuEvent();
 		}

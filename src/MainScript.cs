@@ -160,7 +160,7 @@ public class MainScript : MonoBehaviour {
 		}
 
 		//handle back key
-		if (Input.GetKeyUp(KeyCode.Escape) && GameManager.PopupScript.State == PopupState.None) 
+		if (Input.GetKeyUp(KeyCode.Escape) && GameManager.PopupScript.State == PopupScript.PopupState.Hide) 
 		{	
 			Application.Quit();
 		}

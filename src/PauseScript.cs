@@ -10,7 +10,7 @@ public class PauseScript : MonoBehaviour {
 	private void Update () 
 	{
 		//handle back key
-		if (Input.GetKeyUp(KeyCode.Escape) && GameManager.PopupScript.State == PopupState.None) 
+		if (Input.GetKeyUp(KeyCode.Escape) && GameManager.PopupScript.State == PopupScript.PopupState.Hide) 
 		{
 			ResumeEvent();
 		}
