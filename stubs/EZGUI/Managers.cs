@@ -8,7 +8,7 @@ public class UIPanelManager : MonoBehaviour
 	public enum MENU_DIRECTION { Auto, Forwards, Backwards, NONE }
 
 	private Transform _current;
-	private bool _started;
+	private bool _panelsHidden;
 
 	/// <summary>
 	/// Hides every panel but the current one in the first Update, once all scripts of the scene have
@@ -16,8 +16,8 @@ public class UIPanelManager : MonoBehaviour
 	/// </summary>
 	private void Update()
 	{
-		if (_started) return;
-		_started = true;
+		if (_panelsHidden) return;
+		_panelsHidden = true;
 		if (_current == null) _current = transform._children.First();
 		foreach (var panel in transform._children.Where(p => p != _current)) panel.gameObject.SetActiveRecursively(false);
 	}

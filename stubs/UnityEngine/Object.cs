@@ -42,7 +42,8 @@ namespace UnityEngine
 		public GameObject(string name)
 		{
 			this.name = name;
-			transform = AddComponent<Transform>();
+			transform = new Transform { gameObject = this };
+			_components.Add(transform);
 			Engine.Objects.Add(this);
 		}
 
