@@ -92,7 +92,7 @@ public class CreateLevelButton : MonoBehaviour
 		
 		if(GUI.Button(new Rect(120, 0, 100, 20), "restart"))
 		{
-			
+			Application.LoadLevel(Application.loadedLevelName);
 		}
 	}
 }
