@@ -9,6 +9,7 @@ public class CreditsScript : MonoBehaviour
         if (_isFirstEnable)
         {
             _isFirstEnable = false;
+            return;
         }
         GameManager.LogPageView("Credits");
     }

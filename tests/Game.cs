@@ -3,6 +3,7 @@ using System.IO;
 using System.Net;
 using System.Net.Sockets;
 using System.Reflection;
+using System.Threading;
 using UnityEngine;
 using Xunit;
 
@@ -82,6 +83,20 @@ public static class Game
 		var from = _output.GetStringBuilder().Length;
 		foreach (var command in commands) Player.Run(command);
 		return _output.ToString().Substring(from);
+	}
+
+	/// <summary>
+	/// Runs frames until done says so of what was printed, for what arrives in real time.
+	/// </summary>
+	public static string RunUntil(Func<string, bool> done)
+	{
+		var log = "";
+		for (var tries = 0; tries < 100 && !done(log); tries++)
+		{
+			Thread.Sleep(50);
+			log += Run("wait 0.02");
+		}
+		return log;
 	}
 
 	public static int Stars

@@ -54,7 +54,8 @@ public class JobTests
 	public void MenuButtonsAndEscapeNavigate()
 	{
 		Game.Start();
-		Game.Run("wait 0.1", "click btn_Credits", "wait 0.1");
+		Assert.DoesNotContain("page Credits", Game.Run("wait 0.1"));
+		Assert.Contains("page Credits", Game.Run("click btn_Credits", "wait 0.1"));
 		Assert.NotNull(GameObject.Find("CreditsScript"));
 		Game.Run("click btn_Back");
 		Assert.NotNull(GameObject.Find("MainScript"));
