@@ -116,7 +116,7 @@ public static class Player
 					break;
 			}
 		}
-		catch (Exception e) when (e is ArgumentException || e is FormatException || e is IndexOutOfRangeException || e is InvalidOperationException || e is System.Collections.Generic.KeyNotFoundException)
+		catch (Exception e)
 		{
 			Console.WriteLine("error: " + e.Message);
 		}

@@ -9,35 +9,45 @@ public static class IABAndroid
 	public static void init(string publicKey)
 	{
 		Debug.Log("IAB: init");
-		IABAndroidManager.Pending.Enqueue(() => IABAndroidManager.billingSupportedEvent?.Invoke(true));
+		IABAndroidManager.SupportBilling();
 	}
 
 	public static void purchaseProduct(string productId)
 	{
 		Debug.Log("IAB: purchase " + productId);
-		IABAndroidManager.Pending.Enqueue(() => IABAndroidManager.purchaseFailedEvent?.Invoke("unpaid: " + productId));
+		IABAndroidManager.FailPurchase(productId);
 	}
 }
 
 public class IABAndroidManager : MonoBehaviour
 {
-	public static Action<bool> billingSupportedEvent;
-	public static Action<string> purchaseSucceededEvent;
-	public static Action<string> purchaseFailedEvent;
-	internal static readonly Queue<Action> Pending = new Queue<Action>();
+	public static event Action<bool> billingSupportedEvent;
+	public static event Action<string> purchaseSucceededEvent;
+	public static event Action<string> purchaseFailedEvent;
+	private static readonly Queue<Action> _pending = new Queue<Action>();
+
+	internal static void SupportBilling()
+	{
+		_pending.Enqueue(() => billingSupportedEvent?.Invoke(true));
+	}
+
+	internal static void FailPurchase(string productId)
+	{
+		_pending.Enqueue(() => purchaseFailedEvent?.Invoke("unpaid: " + productId));
+	}
 
 	/// <summary>
 	/// For tests only: the store reports this product as bought.
 	/// </summary>
 	public static void Succeed(string productId)
 	{
-		Pending.Enqueue(() => purchaseSucceededEvent?.Invoke(productId));
+		_pending.Enqueue(() => purchaseSucceededEvent?.Invoke(productId));
 	}
 
 	private void Awake() { DontDestroyOnLoad(gameObject); }
 
 	private void Update()
 	{
-		while (Pending.Count > 0) Pending.Dequeue()();
+		while (_pending.Count > 0) _pending.Dequeue()();
 	}
 }
