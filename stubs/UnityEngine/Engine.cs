@@ -53,9 +53,17 @@ namespace UnityEngine
 			return Objects.Where(g => !g.transform.root.gameObject._asset).ToList();
 		}
 
+		/// <summary>
+		/// In a loaded scene: not being built, not destroyed and not part of a prefab.
+		/// </summary>
+		private static bool Loaded(GameObject g)
+		{
+			return !_building && !g._destroyed && !g.transform.root.gameObject._asset;
+		}
+
 		internal static bool Live(GameObject g)
 		{
-			return !_building && g._active && !g._destroyed && !g.transform.root.gameObject._asset;
+			return g._active && Loaded(g);
 		}
 
 		internal static void Remove(GameObject g)
@@ -114,7 +122,7 @@ namespace UnityEngine
 		/// </summary>
 		internal static void Activated(GameObject g)
 		{
-			if (_building || g._destroyed || g.transform.root.gameObject._asset) return;
+			if (!Loaded(g)) return;
 			foreach (var b in g._components.OfType<MonoBehaviour>().ToList())
 			{
 				if (g._active) Enable(b);
