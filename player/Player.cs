@@ -20,7 +20,7 @@ public static class Player
 	public static void Main(string[] args)
 	{
 		Application.dataPath = SrcDir;
-		PlayerPrefs.path = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "player", "PlayerPrefs.txt");
+		PlayerPrefs.path = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData, Environment.SpecialFolderOption.Create), "player", "PlayerPrefs.txt");
 		Start(args);
 		string line;
 		while ((line = Console.ReadLine()) != null) Run(line);

@@ -46,6 +46,7 @@ public class JobTests
 
 		Assert.Contains("tb_Sounds: off", Game.Run("click tb_Sounds", "show"));
 		Assert.Equal(0, AudioListener.volume);
+		Assert.Contains("sound: FX_Button (blank) muted", Game.Run("click btn_Credits"));
 		Game.Boot();
 		Assert.Contains("tb_Sounds: off", Game.Run("wait 0.1", "show"));
 	}

@@ -31,7 +31,7 @@ namespace UnityEngine
 		public void Play()
 		{
 			isPlaying = true;
-			Debug.Log("sound: " + name + " (" + clip.name + ")");
+			Debug.Log("sound: " + name + " (" + clip.name + ")" + (AudioListener.volume == 0 ? " muted" : ""));
 		}
 
 		public void Stop() { isPlaying = false; }
