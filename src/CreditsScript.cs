@@ -35,7 +35,6 @@ public class CreditsScript : MonoBehaviour
         GameManager.LogEvent("Credits", "Facebook", "Click");
         GameManager.FX_Button.PlayFX();
 
-        GameManager.FrozenFacebook.Like();
         // The stored flag decides between offering the reward and opening the page.
         bool isLiking = PlayerPrefs.GetInt(PlayerPrefsKeys.IsLikingQuaraLorStudios.ToString(), 0) == 1;
         if (!isLiking)
