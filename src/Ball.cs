@@ -137,11 +137,11 @@ public class Ball : MonoBehaviour, IReusableObject<ReusableObjectType>, IOrigina
 		{
             // Squared impact force over 50 gives a volume, e.g. force magnitude 5 gives 25/50 =
             // 0.5; anything from about 7.07 up plays at full volume.
-            float dolumeLoud = other.impactForceSum.sqrMagnitude / 50f;
-            if(dolumeLoud < 0)
-                dolumeLoud = 0;
-            else if(dolumeLoud > 1)
-                dolumeLoud = 1;
+            float volume = other.impactForceSum.sqrMagnitude / 50f;
+            if(volume < 0)
+                volume = 0;
+            else if(volume > 1)
+                volume = 1;
             
             string otherName = other.gameObject.name;
             // Matching is by name prefix; a block with no listed prefix plays no sound but still
@@ -149,40 +149,40 @@ public class Ball : MonoBehaviour, IReusableObject<ReusableObjectType>, IOrigina
             if(otherName.StartsWith("Tire")
                || otherName.StartsWith("Boat"))
             {
-                GameManager.FX_Tire.PlayFX(dolumeLoud);
+                GameManager.FX_Tire.PlayFX(volume);
             }
             else if(otherName.StartsWith("Duck")
                     || otherName.StartsWith("Dolphin"))
             {
-                GameManager.FX_Duck.PlayFX(dolumeLoud);
+                GameManager.FX_Duck.PlayFX(volume);
             }
             else if(otherName.StartsWith("Float")
                     || otherName.StartsWith("Cone"))
             {
-                GameManager.FX_Float.PlayFX(dolumeLoud);
+                GameManager.FX_Float.PlayFX(volume);
             }
             else if(otherName.StartsWith("Post")
                     || otherName.StartsWith("TrafficLight"))
             {
-                GameManager.FX_Metal.PlayFX(dolumeLoud);
+                GameManager.FX_Metal.PlayFX(volume);
             }
             else if(otherName.StartsWith("Car") || otherName.StartsWith("Truck")
                     || otherName.StartsWith("Moto"))
             {
-                GameManager.FX_Car.PlayFX(dolumeLoud);
+                GameManager.FX_Car.PlayFX(volume);
             }
             else if(otherName.StartsWith("Wall") || otherName.StartsWith("House"))
             {
-                GameManager.FX_Wall.PlayFX(dolumeLoud);
+                GameManager.FX_Wall.PlayFX(volume);
             }
             else if(otherName.StartsWith("Spaghetti") || otherName.StartsWith("Slipper")
                     || otherName.StartsWith("Net"))
             {
-                GameManager.FX_Water.PlayFX(dolumeLoud);
+                GameManager.FX_Water.PlayFX(volume);
             }
             else if(otherName.StartsWith("Hay"))
             {
-                GameManager.FX_Hay.PlayFX(dolumeLoud);
+                GameManager.FX_Hay.PlayFX(volume);
             }
             GameManager.Score.AddHit();
 		}

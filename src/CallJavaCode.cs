@@ -92,15 +92,15 @@ public class CallJavaCode : MonoBehaviour {
 		if(GameManager.StoreScript != null) {
 			// The message must be an integer; int.Parse throws on anything else, before any stars
 			// are added.
-			var taoPointsEarned = int.Parse(message);
-			GameManager.ItemsManager[ItemType.Stars].Add(taoPointsEarned);
+			var tapPointsEarned = int.Parse(message);
+			GameManager.ItemsManager[ItemType.Stars].Add(tapPointsEarned);
 			
 			Action action = () => {};
 			// Spends what was just granted, turning points into stars. An award of 50 gives +50
 			// stars and spends 50 points.
-			TapjoyPlugin.SpendTapPoints (taoPointsEarned);
+			TapjoyPlugin.SpendTapPoints (tapPointsEarned);
 			GameManager.StoreScript.RefreshValues();
-			var popupMessage = String.Format(Strings.Get(StringsKeys.TapjoyPrizeContent), taoPointsEarned);
+			var popupMessage = String.Format(Strings.Get(StringsKeys.TapjoyPrizeContent), tapPointsEarned);
 			
 			// Queued so it waits behind any popup already showing.
 			GameManager.PopupScript.EnqueueShow(new PopupItem(

@@ -56,9 +56,9 @@ public class MainScript : MonoBehaviour {
 		}
 
 		// IsMute is 1 when muted; the toggle's "on" state means sound is playing.
-		bool _isOn = PlayerPrefs.GetInt(PlayerPrefsKeys.IsMute.ToString(), 0) == 1;
+		bool _isMute = PlayerPrefs.GetInt(PlayerPrefsKeys.IsMute.ToString(), 0) == 1;
 		
-		if (!_isOn)
+		if (!_isMute)
 		{
 			SoundButton.SetToggleState("on");
 			AudioListener.volume = 1f;
@@ -184,34 +184,34 @@ public class MainScript : MonoBehaviour {
 
 		//Instantiate all the sdks
 
-		GameObject g = (GameObject)Instantiate(_googleAnalytics);
+		GameObject googleAnalytics = (GameObject)Instantiate(_googleAnalytics);
 		// The "(Clone)" suffix is removed so that objects looked up by their prefab name can still
 		// be found.
-		g.name = g.name.Replace("(Clone)", string.Empty);
+		googleAnalytics.name = googleAnalytics.name.Replace("(Clone)", string.Empty);
 
-		GameObject g2 = (GameObject)Instantiate(_callJavaCode);
-		g2.name = g2.name.Replace("(Clone)", string.Empty);
+		GameObject callJavaCode = (GameObject)Instantiate(_callJavaCode);
+		callJavaCode.name = callJavaCode.name.Replace("(Clone)", string.Empty);
 
-		GameObject g3 = (GameObject)Instantiate(_tapjoyPlugin);
-		g3.name = g3.name.Replace("(Clone)", string.Empty);
+		GameObject tapjoyPlugin = (GameObject)Instantiate(_tapjoyPlugin);
+		tapjoyPlugin.name = tapjoyPlugin.name.Replace("(Clone)", string.Empty);
 
-		GameObject g4 = (GameObject)Instantiate(_facebookManager);
-		g4.name = g4.name.Replace("(Clone)", string.Empty);
+		GameObject facebookManager = (GameObject)Instantiate(_facebookManager);
+		facebookManager.name = facebookManager.name.Replace("(Clone)", string.Empty);
 
-		GameObject g5 = (GameObject)Instantiate(_iABAndroidManager);
+		Instantiate(_iABAndroidManager);
 
-		GameObject g6 = (GameObject)Instantiate(_chartBoostAndroidManager);
+		Instantiate(_chartBoostAndroidManager);
 		
-		GameObject g7 = (GameObject)Instantiate(_twitterAndroidManager);
+		Instantiate(_twitterAndroidManager);
 
-		GameObject g12 = (GameObject)Instantiate(_adMobManager);
+		Instantiate(_adMobManager);
 		
 		ConfigureChartBoost();
 		ConfigureTapjoy();
 		ConfigureIAP();
 
-		GameObject g9 = (GameObject)Instantiate(_musicPrefab);
-		g9.name = g9.name.Replace("(Clone)", string.Empty);
+		GameObject music = (GameObject)Instantiate(_musicPrefab);
+		music.name = music.name.Replace("(Clone)", string.Empty);
 	}
 
 	void ConfigureAdMob()
