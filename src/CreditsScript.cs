@@ -54,7 +54,7 @@ public class CreditsScript : MonoBehaviour
         }
         else
         {
-            Application.OpenURL("http://www.facebook.com/QuaraLorStudios");
+            Application.OpenURL(Constants.FacebookURL);
         }
     }
 

@@ -286,8 +286,7 @@ public class LevelClearScript : MonoBehaviour {
 					Application.OpenURL (Constants.RateUrl);
 				};
 				
-				string content = string.Empty ;
-				content = Strings.Get(StringsKeys.AskRatingContent2) ;
+				string content = Strings.Get(StringsKeys.AskRatingContent2);
 
 				GameManager.PopupScript.EnqueueShow (new PopupItem( Strings.Get(StringsKeys.AskRatingTitle), 
 				                                                   content,
